@@ -1,0 +1,96 @@
+using Microsoft.VisualStudio.Language.Intellisense;
+using Microsoft.VisualStudio.Text;
+using System;
+using System.Collections.Generic;
+using DevExpress.DXCore.Wpf;
+using DevExpress.CodeRush.Core;
+using DevExpress.CodeRush.StructuralParser;
+using Jalmera.Galritix.CodeStyleEnforcer.Common;
+using Jalmera.Galritix.CodeStyleEnforcer.Extensions.Core;
+
+namespace Jalmera.Galritix.CodeStyleEnforcer.Extensions.QuickInfo
+{
+    class ViolationQuickInfoSource : IQuickInfoSource
+    {
+        private static readonly log4net.ILog m_Log = log4net.LogManager.GetLogger(typeof(ViolationQuickInfoSource));
+
+        public ViolationQuickInfoSource(ViolationQuickInfoSourceProvider provider, ITextBuffer subjectBuffer, CodeStyleEnforcerEngine codeStyleEnforcerEngine)
+        {
+            m_Provider = provider;
+            m_SubjectBuffer = subjectBuffer;
+            m_CodeStyleEnforcerEngine = codeStyleEnforcerEngine;
+        }
+
+        /// <summary>
+        /// Adds the tooltip of the first violation whose range contains the trigger point and makes
+        /// that whole violation the applicable span.
+        /// </summary>
+        public void AugmentQuickInfoSession(IQuickInfoSession session, IList<object> qiContent, out ITrackingSpan applicableToSpan)
+        {
+            applicableToSpan = null;
+
+            if (!DevExpress.CodeRush.Core.CodeRush.IsLoaded)
+            {
+                // AugmentQuickInfoSession can get called at start up. 
+                m_Log.Error("DXCore is not loaded!");
+                return;
+            }
+
+            SnapshotPoint? triggerPoint = session.GetTriggerPoint(m_SubjectBuffer.CurrentSnapshot);
+            if (!triggerPoint.HasValue)
+            {
+                return;
+            }
+
+            ITextSnapshot currentSnapshot = triggerPoint.Value.Snapshot;
+            // Zero-length span at the trigger point; it is only used to test which violation range
+            // contains it.
+            var snapshotSpan = new SnapshotSpan(triggerPoint.Value, 0);
+            var sourceRange = SourceRangeConverter.GetSourceRange(snapshotSpan);
+            
+            SourceFile sourceFile = CodeRush.Source.ActiveSourceFile;
+            var snapshotLine = triggerPoint.Value.GetContainingLine();
+            // Searches every node on the trigger point's line, because a violation may belong to a
+            // node that starts before the hovered column.
+            var lineSourceRange = SourceRangeConverter.GetSourceRange(m_SubjectBuffer.CurrentSnapshot, snapshotLine.Extent.Span);
+            var languageElements = SourceModelUtils.GetNodesAffectedByRange(sourceFile, lineSourceRange);
+
+            foreach (var languageElement in languageElements)
+            {
+                var codeRuletDisplayViolations = m_CodeStyleEnforcerEngine.GetRuleViolations(languageElement);
+
+                foreach (var codeRuletDisplayViolation in codeRuletDisplayViolations)
+                {
+                    var displaySourceRange = codeRuletDisplayViolation.Range;
+                    if (displaySourceRange.Contains(sourceRange))
+                    {
+                        SnapshotSpan displayRuleSnapshotSpan = SourceRangeConverter.GetSnapshotSpan(m_SubjectBuffer.CurrentSnapshot, codeRuletDisplayViolation.Range);
+                        applicableToSpan = currentSnapshot.CreateTrackingSpan(displayRuleSnapshotSpan, SpanTrackingMode.EdgeInclusive);
+                        qiContent.Add(codeRuletDisplayViolation.Tooltip);
+                        // Stops at the first match, so overlapping violations show only one
+                        // tooltip.
+                        return;
+                    }
+                }
+            }
+        }
+
+        #region IDisposable Support
+
+        private bool m_IsDisposed;
+        private ViolationQuickInfoSourceProvider m_Provider;
+        private ITextBuffer m_SubjectBuffer;
+        private CodeStyleEnforcerEngine m_CodeStyleEnforcerEngine;
+
+        public void Dispose()
+        {
+            if (!m_IsDisposed)
+            {
+                GC.SuppressFinalize(this);
+                m_IsDisposed = true;
+            }
+        }
+
+        #endregion
+    }
+}
