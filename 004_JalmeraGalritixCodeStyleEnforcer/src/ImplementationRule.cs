@@ -33,7 +33,7 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Common
         protected override ICodeRuleViolation ApplyRule(LanguageElement languageElement)
         {
             // The ignore check runs first so a suppressed element costs no resolver lookup.
-            if (IgnoreRuleCheck(Rules.ImplementationRule, languageElement))
+            if (IgnoreRuleCheck(Rules.Implementation, languageElement))
                 return null;
 
             if (InterfaceImplementation == InterfaceImplementation.Any)
@@ -62,13 +62,13 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Common
             if (InterfaceImplementation == InterfaceImplementation.Explicit && !member.IsExplicitInterfaceMember)
             {
                 ViolationDescription = "Interface members have to be implemented explicitly.";
-                return new CodeStyleViolation(member.NameRange, Rules.ImplementationRule, ViolationDescription);
+                return new CodeStyleViolation(member.NameRange, Rules.Implementation, ViolationDescription);
             }
 
             if (InterfaceImplementation == InterfaceImplementation.Implicit && member.IsExplicitInterfaceMember)
             {
                 ViolationDescription = "Interface members have to be implemented implicitly.";
-                return new CodeStyleViolation(member.NameRange, Rules.ImplementationRule, ViolationDescription);
+                return new CodeStyleViolation(member.NameRange, Rules.Implementation, ViolationDescription);
             }
 
             return null;

@@ -82,7 +82,7 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Common
         #region Apply rule methods
         protected override ICodeRuleViolation ApplyRule(LanguageElement languageElement)
         {
-            if (IgnoreRuleCheck(Rules.NameRule, languageElement))
+            if (IgnoreRuleCheck(Rules.Name, languageElement))
                 return null;
 
             string name = languageElement.Name;
@@ -109,7 +109,7 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Common
             bool illegalCharactersIsOK = CheckIllegalCharacters(name);
 
             if (!prefixIsOK || !suffixIsOK || !caseIsOK || !illegalCharactersIsOK)
-                return new NameRuleViolation(languageElement.NameRange, Rules.NameRule, this, languageElement, prefixIsOK, suffixIsOK, caseIsOK, illegalCharactersIsOK);
+                return new NameRuleViolation(languageElement.NameRange, Rules.Name, this, languageElement, prefixIsOK, suffixIsOK, caseIsOK, illegalCharactersIsOK);
 
             return null;
         }

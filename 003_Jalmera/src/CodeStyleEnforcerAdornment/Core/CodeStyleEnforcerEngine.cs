@@ -6,6 +6,7 @@ using DevExpress.CodeRush.Core;
 using DevExpress.CodeRush.StructuralParser;
 
 using EnvDTE;
+using TextDocument = DevExpress.CodeRush.Core.TextDocument;
 
 using Jalmera.Galritix.CodeStyleEnforcer.Common;
 using Jalmera.Galritix.CodeStyleEnforcer.Common.Services;
