@@ -148,6 +148,10 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Common
             // Remember the global folder, if the rule files are OK.
             if (ChangeGlobalFolderLocation(f.SelectedPath))
             {
+                // The pages show the rules just loaded from the new folder.
+                foreach (IOptions option in m_OptionPages.Values)
+                    option.LoadData();
+
                 GlobalSettings.Instance.GlobalRulesFolderPath = f.SelectedPath;
                 GlobalSettings.Instance.Save();
             }
