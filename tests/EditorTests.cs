@@ -82,7 +82,7 @@ namespace CodeStyleEnforcer.Tests
         [Fact]
         public void Engine_KeepsTheViolationsOfTheParsedDocument()
         {
-            using (TestSolution solution = new TestSolution("Account.cs", Code))
+            using (TestSolution solution = new TestSolution("Account.cs", Code, "Other.cs", "class Other { }"))
             {
                 CodeStyleEnforcerEngine engine = OpenActiveEngine(solution);
                 Host.Parse(solution.FilePath("Account.cs"));
@@ -99,6 +99,10 @@ namespace CodeStyleEnforcer.Tests
 
                 Assert.Empty(engine.GetRuleViolations(count));
                 Assert.Single(engine.GetRuleViolations(total));
+
+                // Another document made active: only its violations are kept.
+                Host.Activate(solution.FilePath("Other.cs"));
+                Assert.Empty(engine.GetRuleViolations(total));
                 m_RulesService.Deactivate();
             }
         }

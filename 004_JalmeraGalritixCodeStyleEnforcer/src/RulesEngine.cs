@@ -61,8 +61,7 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Common
 
         public void BeginUpdateCodeRuleViolations(LanguageElement languageElement, TextDocument textDocument)
         {
-            m_ActiveDocument = textDocument;
-            m_IsUpdating = true;
+            BeginUpdate(textDocument);
             UpdateCodeRuleViolations(languageElement);
             m_IsUpdating = false;
         }
@@ -73,8 +72,7 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Common
         /// </summary>
         public void BeginUpdateCodeRuleViolationsInRange(LanguageElement nodeBefore, LanguageElement nodeAfter, TextDocument textDocument)
         {
-            m_ActiveDocument = textDocument;
-            m_IsUpdating = true;
+            BeginUpdate(textDocument);
             if (nodeBefore.Parent == null)
             {
                 UpdateCodeRuleViolations(nodeBefore);
@@ -118,6 +116,18 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Common
         public void StopUpdatingCodeRuleViolations()
         {
             m_IsUpdating = false;
+        }
+
+        /// <summary>
+        /// The violations kept are those of one document, so another document's are dropped first.
+        /// </summary>
+        private void BeginUpdate(TextDocument textDocument)
+        {
+            if (textDocument != m_ActiveDocument)
+                ClearCodeRuleViolations();
+
+            m_ActiveDocument = textDocument;
+            m_IsUpdating = true;
         }
 
         private void UpdateCodeRuleViolations(LanguageElement languageElement)
