@@ -97,33 +97,41 @@ namespace Sample
         }
 
         [Fact]
-        public void ImplementationRule_FindsTheInterfaceMemberBySignature()
+        public void ImplementationRule_FindsTheInterfaceMemberBySignature_UnderImplicitAndExplicit()
         {
             const string code = @"interface IRunner
 {
     void Run(int times);
     int Count { get; }
+    string Name { get; }
 }
 
 class Runner : IRunner
 {
     void IRunner.Run(int times) { }
     int IRunner.Count { get { return 0; } }
+    public string Name { get { return null; } }
     void Run(string name) { }
 }";
-            using (TestSolution solution = new TestSolution("Runner.cs", code))
+            foreach (InterfaceImplementation implementation in new[] { InterfaceImplementation.Implicit, InterfaceImplementation.Explicit })
             {
-                RulesEngine rulesEngine = new RulesEngine(solution.RulesService(rulesFolderPath =>
+                using (TestSolution solution = new TestSolution("Runner.cs", code))
                 {
-                    TestSolution.ChangeRule<ImplementationRuleData>(rulesFolderPath, RulesHelper.ImplementationRulesFileName, CodeTypes.Method,
-                        ruleData => ruleData.InterfaceImplementation = InterfaceImplementation.Implicit);
-                    TestSolution.ChangeRule<ImplementationRuleData>(rulesFolderPath, RulesHelper.ImplementationRulesFileName, CodeTypes.Property,
-                        ruleData => ruleData.InterfaceImplementation = InterfaceImplementation.Implicit);
-                }));
+                    RulesEngine rulesEngine = new RulesEngine(solution.RulesService(rulesFolderPath =>
+                    {
+                        TestSolution.ChangeRule<ImplementationRuleData>(rulesFolderPath, RulesHelper.ImplementationRulesFileName, CodeTypes.Method,
+                            ruleData => ruleData.InterfaceImplementation = implementation);
+                        TestSolution.ChangeRule<ImplementationRuleData>(rulesFolderPath, RulesHelper.ImplementationRulesFileName, CodeTypes.Property,
+                            ruleData => ruleData.InterfaceImplementation = implementation);
+                    }));
 
-                List<ICodeRuleViolation> violations = CheckFile(solution, "Runner.cs", rulesEngine).Where(violation => violation.RuleType == Rules.Implementation).ToList();
+                    List<ICodeRuleViolation> violations = CheckFile(solution, "Runner.cs", rulesEngine).Where(violation => violation.RuleType == Rules.Implementation).ToList();
 
-                Assert.Equal(new[] { 9, 10 }, violations.Select(violation => violation.Range.Start.Line));
+                    if (implementation == InterfaceImplementation.Implicit)
+                        Assert.Equal(new[] { 10, 11 }, violations.Select(violation => violation.Range.Start.Line));
+                    else
+                        Assert.Equal(new[] { "12: Interface members have to be implemented explicitly." }, violations.Select(violation => violation.Range.Start.Line + ": " + violation.Description));
+                }
             }
         }
 

@@ -43,10 +43,9 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Common
             if (member == null)
                 return null;
 
-            // Only members with default or implicit visibility are considered. An implicit
-            // implementation that is declared public is skipped here and is not reported under the
-            // Explicit setting.
-            if (!VisibilityRule.IsDefaultVisibility(member) && member.Visibility != MemberVisibility.Implicit)
+            // Only members with default, implicit or public visibility are considered: an implicit
+            // implementation in C# is declared public.
+            if (!VisibilityRule.IsDefaultVisibility(member) && member.Visibility != MemberVisibility.Implicit && member.Visibility != MemberVisibility.Public)
                 return null;
 
             // An explicit member already satisfies Explicit, so the interface lookup is skipped.

@@ -69,11 +69,11 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Extensions.Adornments
                     foreach (var codeRuletDisplayViolation in codeRuletDisplayViolations)
                     {
                         var displaySourceRange = codeRuletDisplayViolation.Range; 
-                        // A range whose start is not before its end stops the whole layout pass,
-                        // not just this violation.
+                        // A range whose start is not before its end is skipped; the other
+                        // violations are still drawn.
                         if (SourcePoint.CompareTo(displaySourceRange.Start.Line, displaySourceRange.Start.Offset, displaySourceRange.End.Line, displaySourceRange.End.Offset) >= 0)
                         {
-                            return;
+                            continue;
                         }
 
                         SnapshotSpan displayRuleSnapshotSpan = SourceRangeConverter.GetSnapshotSpan(m_View.TextSnapshot, codeRuletDisplayViolation.Range);

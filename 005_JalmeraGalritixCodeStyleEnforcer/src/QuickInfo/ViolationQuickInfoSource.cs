@@ -22,8 +22,8 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Extensions.QuickInfo
         }
 
         /// <summary>
-        /// Adds the tooltip of the first violation whose range contains the trigger point and makes
-        /// that whole violation the applicable span.
+        /// Adds the tooltip of every violation whose range contains the trigger point and makes
+        /// the last such violation the applicable span.
         /// </summary>
         public void AugmentQuickInfoSession(IQuickInfoSession session, IList<object> qiContent, out ITrackingSpan applicableToSpan)
         {
@@ -67,9 +67,6 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Extensions.QuickInfo
                         SnapshotSpan displayRuleSnapshotSpan = SourceRangeConverter.GetSnapshotSpan(m_SubjectBuffer.CurrentSnapshot, codeRuletDisplayViolation.Range);
                         applicableToSpan = currentSnapshot.CreateTrackingSpan(displayRuleSnapshotSpan, SpanTrackingMode.EdgeInclusive);
                         qiContent.Add(codeRuletDisplayViolation.Tooltip);
-                        // Stops at the first match, so overlapping violations show only one
-                        // tooltip.
-                        return;
                     }
                 }
             }

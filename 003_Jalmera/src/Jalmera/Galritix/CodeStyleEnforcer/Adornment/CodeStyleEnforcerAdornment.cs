@@ -89,13 +89,12 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Adornment
                     {
                         SourceRange range = violation.Range;
                         // A negative result means the start comes before the end. A zero-width or
-                        // reversed range returns from the whole handler, so any violations after
-                        // it in this layout pass are not drawn.
+                        // reversed range is skipped, and the violations after it are still drawn.
                         int delta = SourcePoint.CompareTo(range.Start.Line, range.Start.Offset, range.End.Line, range.End.Offset);
 
                         if (delta >= 0)
                         {
-                            return;
+                            continue;
                         }
 
                         SnapshotSpan span = SourceRangeConverter.GetSnapshotSpan(m_View.TextSnapshot, violation.Range);
