@@ -37,11 +37,39 @@ namespace CodeStyleEnforcer.Tests
                 Assert.Equal("f_", savedNames.GetRuleData(CodeTypes.Field).Prefix);
                 Assert.Equal(Visibility.Public | Visibility.Private, savedVisibilities.GetRuleData(CodeTypes.Field).AllowedVisibility);
 
+                int refills = 0;
+                nameOptions.RulesData.Data.CollectionChanged += (sender, e) => refills++;
                 foreach (IRuleOptionsViewModel<RuleData> options in ruleOptions)
                     options.LoadDefaults();
 
+                Assert.NotEqual(0, refills);
+
                 Assert.Equal("m_", nameOptions.RulesData.GetRuleData(CodeTypes.Field).Prefix);
                 Assert.False(visibilityOptions.VisibilityViewModels.First(row => row.CodeType == CodeTypes.Field).Public);
+            }
+        }
+
+        [Fact]
+        public void VisibilityOptions_AfterAFolderChange_ShowAndSaveTheNewFolderRules()
+        {
+            using (TestSolution solution = new TestSolution())
+            {
+                VisibilityRuleOptionsViewModel visibilityOptions = new VisibilityRuleOptionsViewModel();
+                Assert.False(visibilityOptions.VisibilityViewModels.First(row => row.CodeType == CodeTypes.Field).Public);
+
+                string newFolderPath = solution.FilePath("NewRules");
+                Directory.CreateDirectory(newFolderPath);
+                File.Copy(Path.Combine(RulesHelper.DefaultRulesFolderPath, RulesHelper.VisibilityRulesFileName), Path.Combine(newFolderPath, RulesHelper.VisibilityRulesFileName));
+                TestSolution.ChangeRule<VisibilityRuleData>(newFolderPath, RulesHelper.VisibilityRulesFileName, CodeTypes.Field,
+                    ruleData => ruleData.AllowedVisibility = Visibility.Public);
+
+                ((IRuleOptionsViewModel<VisibilityRuleData>)visibilityOptions).ChangeGlobalRuleFileLocation(newFolderPath);
+                Assert.True(visibilityOptions.VisibilityViewModels.First(row => row.CodeType == CodeTypes.Field).Public);
+
+                ((IRuleOptionsViewModel<VisibilityRuleData>)visibilityOptions).Save();
+                RulesData<VisibilityRuleData> savedVisibilities = new RulesData<VisibilityRuleData> { LocalRulesFilePath = Path.Combine(newFolderPath, RulesHelper.VisibilityRulesFileName) };
+                savedVisibilities.Load();
+                Assert.Equal(Visibility.Public, savedVisibilities.GetRuleData(CodeTypes.Field).AllowedVisibility);
             }
         }
 

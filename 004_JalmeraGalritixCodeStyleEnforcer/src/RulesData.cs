@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.IO;
+using System.Linq;
 
 using log4net;
 
@@ -15,18 +17,21 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Common
 
         private static readonly ILog m_Log = LogManager.GetLogger(typeof(RulesData<T>));
 
-        private List<T> m_Data;
+        private ObservableCollection<T> m_Data;
 
         public RulesData()
         {
-            m_Data = new List<T>();
+            m_Data = new ObservableCollection<T>();
         }
 
         public string GlobalRulesFilePath { get; set; }
 
         public string LocalRulesFilePath { get; set; }
 
-        public List<T> Data
+        /// <summary>
+        /// Refilled in place by Load and LoadDefaults; the change notices let bound views follow.
+        /// </summary>
+        public ObservableCollection<T> Data
         {
             get { return m_Data; }
         }
@@ -66,7 +71,7 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Common
 
         public T GetRuleData(CodeTypes codeType)
         {
-            return m_Data.Find(ruleData => ruleData.CodeType == codeType);
+            return m_Data.FirstOrDefault(ruleData => ruleData.CodeType == codeType);
         }
 
         private void Load(string filePath)
@@ -78,7 +83,8 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Common
                 return;
             }
 
-            m_Data.AddRange(XmlFile.Read<List<T>>(filePath, RootName));
+            foreach (T ruleData in XmlFile.Read<List<T>>(filePath, RootName))
+                m_Data.Add(ruleData);
         }
     }
 }

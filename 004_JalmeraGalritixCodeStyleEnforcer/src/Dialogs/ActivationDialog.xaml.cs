@@ -58,8 +58,11 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Common.Dialogs
 
 		private void OnNo(object sender, RoutedEventArgs e)
 		{
-			// No stores the location only in the global settings.
+			// No stores the location only in the global settings, then closes with a false dialog
+			// result.
 			SaveRulesLocation(saveLocalSettings: false);
+			DialogResult = false;
+			Close();
 		}
 
 		private void SaveRulesLocation(bool saveLocalSettings)

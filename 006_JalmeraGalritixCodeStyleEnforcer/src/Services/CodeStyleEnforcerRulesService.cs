@@ -589,18 +589,10 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Package.Services
             OptionsDialog optionsDialog = new OptionsDialog(ruleOptionsList);
             SetVisualStudioAsOwner(optionsDialog);
 
-            // On cancel, reloading the data discards edits the view models made. On OK, the rule
-            // objects are rebuilt from the saved data.
-            if (optionsDialog.ShowDialog() == false)
-            {
-                m_NameRulesData.Load();
-                m_VisibilityRulesData.Load();
-                m_ImplementationRulesData.Load();
-            }
-            else
-            {
-                ReloadAllRules();
-            }
+            // The rule objects hold the data the view models edit, so they are rebuilt from the
+            // files either way: on cancel this discards the edits, on OK it reads the saved data.
+            optionsDialog.ShowDialog();
+            ReloadAllRules();
         }
 
         #endregion ICodeStyleEnforcerCommands Members

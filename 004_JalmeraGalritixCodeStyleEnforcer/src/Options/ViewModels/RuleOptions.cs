@@ -88,6 +88,17 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Common.Options.ViewModels
 			}
 		}
 
+		protected override string ChangeGlobalRuleFileLocation(string newGlobalFolderPath)
+		{
+			string newLocalFilePath = base.ChangeGlobalRuleFileLocation(newGlobalFolderPath);
+			// The rows are rebuilt from the new folder's rules, as after LoadDefaults.
+			if(m_VisibilityViewModels != null)
+			{
+				InitializeVisibilityViewModels(m_VisibilityViewModels);
+			}
+			return newLocalFilePath;
+		}
+
 		protected override void Save()
 		{
 			// If the page was never opened, no rows exist and nothing is saved, which keeps the
