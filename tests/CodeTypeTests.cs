@@ -91,6 +91,7 @@ namespace Sample
                 Assert.Contains(shapeMembers, element => CodeTypeFactory.GetCodeType(element) == CodeTypes.OperatorOverload);
                 Assert.Contains(shapeMembers, element => CodeTypeFactory.GetCodeType(element) == CodeTypes.ImplicitCastOperator);
                 Assert.Contains(shapeMembers, element => CodeTypeFactory.GetCodeType(element) == CodeTypes.ExplicitCastOperator);
+                Assert.DoesNotContain(new CodeTypeInfoList(), codeTypeInfo => codeTypeInfo.Description == string.Empty);
             }
         }
     }

@@ -60,6 +60,14 @@ namespace Sample
                 Assert.Equal("m_Count", renameAction.ValidName);
                 Assert.Contains("Use SmartTag to fix.", violations[0].Tooltip);
             }
+
+            // An explicit member's corrected name is its own name without the interface qualifier.
+            using (TestSolution solution = new TestSolution("Runner.cs", "interface IRunner\n{\n    void run();\n}\nclass Runner : IRunner\n{\n    void IRunner.run() { }\n}"))
+            {
+                ICodeRuleViolation explicitRun = CheckFile(solution, "Runner.cs", new RulesEngine(solution.RulesService()))
+                    .Single(violation => violation.RuleType == Rules.Name && violation.Range.Start.Line == 7);
+                Assert.Equal("Run", ((RenameSmartTagAction)explicitRun.GetSmartTagActions(null).First()).ValidName);
+            }
         }
 
         [Fact]

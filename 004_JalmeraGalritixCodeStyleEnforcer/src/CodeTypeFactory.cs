@@ -172,6 +172,12 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Common
 				case CodeTypes.OperatorOverload:
 					return "Operator overload";
 
+				case CodeTypes.ImplicitCastOperator:
+					return "Implicit cast operator";
+
+				case CodeTypes.ExplicitCastOperator:
+					return "Explicit cast operator";
+
 				case CodeTypes.Structure:
 					return "Structure";
 

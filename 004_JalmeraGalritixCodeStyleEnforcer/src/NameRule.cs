@@ -247,10 +247,10 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Common
         {
             string nameWithoutPrefix = GetNameWithoutPrefix(name);
 
-            // A name that is only its prefix counts as Pascal, so it passes under the default case
-            // setting.
+            // A name that is only its prefix has no case to check, so it passes under either case
+            // setting and ChangeCase never runs on it.
             if (nameWithoutPrefix == String.Empty)
-                return IdentifierCase.Pascal;
+                return Case;
 
             bool isUpper = Char.IsUpper(nameWithoutPrefix[0]);
             if (isUpper)
@@ -322,8 +322,7 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Common
 
         private string ChangeCase(string newName)
         {
-            // This assumes the name is longer than the prefix. A name that is only the prefix
-            // makes this index out of range.
+            // A name that is only the prefix never gets here, as CheckCase passes it.
             bool isUpper = char.IsUpper(newName[Prefix.Length]);
 
             string changedCase = newName.Substring(Prefix.Length, 1);

@@ -201,9 +201,14 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Common
 
         private string GetValidName()
         {
-            // The corrected name is computed from the element's full name, including any interface
-            // qualifier, which the check itself trimmed off.
-            return m_ViolatedNameRule.CreateValidName(m_LanguageElement.Name);
+            // The corrected name is computed from the name the check saw, so an explicit member's
+            // interface qualifier is trimmed off here too.
+            string name = m_LanguageElement.Name;
+            Member member = m_LanguageElement as Member;
+            if (member != null && member.IsExplicitInterfaceMember)
+                name = MemberComparer.TrimInterfaceFromName(name);
+
+            return m_ViolatedNameRule.CreateValidName(name);
         }
 
         private static readonly log4net.ILog m_Log = log4net.LogManager.GetLogger(typeof(NameRuleViolation));

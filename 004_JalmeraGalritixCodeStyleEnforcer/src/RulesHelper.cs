@@ -64,6 +64,7 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Common
       }
 
       string installPath = productKey.GetValue("InstallPath", string.Empty) as string;
+      productKey.Close();
       return installPath;
     }
 

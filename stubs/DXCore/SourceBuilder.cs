@@ -190,7 +190,8 @@ namespace DevExpress.CodeRush.StructuralParser
             return Add(parent, element, syntax, name.ValueText, name.Span.Start, name.Span.End, range);
         }
 
-        // Explicit interface members are named as written, e.g. IDisposable.Dispose.
+        // Explicit interface members are named as written, e.g. IDisposable.Dispose; the name range
+        // covers the member's own name, which is what a rename replaces.
         private T Add<T>(LanguageElement parent, T element, SyntaxNode syntax, ExplicitInterfaceSpecifierSyntax explicitInterface, SyntaxToken name, TextSpan range)
             where T : Member
         {
@@ -200,7 +201,7 @@ namespace DevExpress.CodeRush.StructuralParser
             }
             element.IsExplicitInterfaceMember = true;
             string qualifiedName = explicitInterface.Name.ToString() + "." + name.ValueText;
-            return Add(parent, element, syntax, qualifiedName, explicitInterface.Name.SpanStart, name.Span.End, range);
+            return Add(parent, element, syntax, qualifiedName, name.Span.Start, name.Span.End, range);
         }
 
         private void AddMember(LanguageElement parent, MemberDeclarationSyntax syntax)

@@ -93,7 +93,9 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Common.Converters
 
 				object enumValue = field.GetValue(null);
 
-				if (string.IsNullOrEmpty(displayTextValue))
+				// The plain name is the fallback only without override entries; with them the
+				// override lookup gives an entry's text, or null for an invisible entry, or the name.
+				if (string.IsNullOrEmpty(displayTextValue) && OverriddenDisplayEntries.Count == 0)
 					displayTextValue = enumValue.ToString();
 
 				if (string.IsNullOrEmpty(displayTextValue))

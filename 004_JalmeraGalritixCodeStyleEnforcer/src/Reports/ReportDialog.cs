@@ -15,6 +15,7 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Common.Reports
     private static readonly ILog m_Log = LogManager.GetLogger(typeof(ReportDialog));
 
     private ReportGenerator m_ReportGenerator;
+    private bool m_IsClosed;
 
     public ReportDialog(ICodeStyleEnforcerRulesService codeStyleEnforcerRulesService)
     {
@@ -86,6 +87,12 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Common.Reports
       }
 
       var amountOfFiles = countFiles.EndInvoke(result);
+
+      // Closed while the files were counted: the report is not generated.
+      if (this.m_IsClosed)
+      {
+        return;
+      }
 
       // Maximum equals the file count and the designer sets Step to 1, so each FileProcessed event
       // moves the bar by one file. With 40 files, 10 processed shows a quarter.
@@ -164,12 +171,13 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Common.Reports
     }
 
     /// <summary>
-    /// Answering Yes clears the generator's flag, so the worker stops before the next file;
-    /// handlers are detached first so it no longer calls back into the closing form.
+    /// Asked while Generate is disabled, from the file count until the report is done. Answering
+    /// Yes clears the generator's flag, so the worker stops before the next file or does not start
+    /// after the count; handlers are detached first so it no longer calls back into the closing form.
     /// </summary>
     private void OnClosing(object sender, FormClosingEventArgs e)
     {
-      if (this.m_ReportGenerator.IsGenerating)
+      if (this.m_ReportGenerator.IsGenerating || this.m_GenerateReport.Enabled == false)
       {
         DialogResult result = MessageBox.Show("Report is being generated, abort?", "Report Generation", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
         if (result == DialogResult.No)
@@ -182,6 +190,7 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Common.Reports
       this.m_ReportGenerator.Done -= this.OnDone;
       this.m_ReportGenerator.FileProcessed -= this.OnFileProcessed;
       this.m_ReportGenerator.IsGenerating = false;
+      this.m_IsClosed = true;
     }
   }
 }

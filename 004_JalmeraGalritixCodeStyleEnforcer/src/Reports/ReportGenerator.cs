@@ -116,6 +116,8 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Common.Reports
       // Overwrites any earlier copy so the report is always styled by the template just chosen.
       File.Copy(templateFilePath, this.m_TargetTemplateFilePath, true);
 
+      // Set before the worker starts, so a stop request made right after this call is kept.
+      this.m_IsGenerating = true;
       this.m_GeneratingThread = new Thread(Generate);
       this.m_GeneratingThread.Start();
     }
@@ -165,8 +167,6 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Common.Reports
 
     private void Generate()
     {
-      this.m_IsGenerating = true;
-
       XmlWriterSettings xmlWriterSettings = new XmlWriterSettings();
       xmlWriterSettings.Indent = true;
 
