@@ -139,26 +139,29 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Common
 
         private void OnBrowseFolder(object sender, EventArgs e)
         {
-            FolderBrowserDialog f = new FolderBrowserDialog();
-            f.Description = "Browse for a location for the global rule files";
-            f.SelectedPath = RulesHelper.GlobalRulesFolderPath;
-            if (f.ShowDialog() != DialogResult.OK)
-                return;
-
-            // Remember the global folder, if the rule files are OK.
-            if (ChangeGlobalFolderLocation(f.SelectedPath))
+            using (FolderBrowserDialog f = new FolderBrowserDialog())
             {
-                // The pages show the rules just loaded from the new folder.
-                foreach (IOptions option in m_OptionPages.Values)
-                    option.LoadData();
+                f.Description = "Browse for a location for the global rule files";
+                f.SelectedPath = RulesHelper.GlobalRulesFolderPath;
+                if (f.ShowDialog() != DialogResult.OK)
+                    return;
 
-                GlobalSettings.Instance.GlobalRulesFolderPath = f.SelectedPath;
-                GlobalSettings.Instance.Save();
+                // Remember the global folder, if the rule files are OK.
+                if (ChangeGlobalFolderLocation(f.SelectedPath))
+                {
+                    // The pages show the rules just loaded from the new folder.
+                    foreach (IOptions option in m_OptionPages.Values)
+                        option.LoadData();
+
+                    GlobalSettings.Instance.GlobalRulesFolderPath = f.SelectedPath;
+                    GlobalSettings.Instance.Save();
+                }
             }
         }
 
         /// <summary>
-        /// Always returns true, so OnBrowseFolder always stores the chosen folder.
+        /// Returns false when a rule file could not be copied to the new folder, so OnBrowseFolder
+        /// does not store that folder.
         /// </summary>
         private bool ChangeGlobalFolderLocation(string newGlobalFolderPath)
         {
@@ -166,10 +169,10 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Common
 
             // The rule data are bound to their rules in the UI.
             // A change of the rule file location will affect the UI.
-            ChangeGlobalRuleFileLocation(m_NameRulesData, newGlobalFolderPath);
-            ChangeGlobalRuleFileLocation(m_VisibilityRulesData, newGlobalFolderPath);
-            ChangeGlobalRuleFileLocation(m_ImplementationRulesData, newGlobalFolderPath);
-            return true;
+            // Each file is tried, even after one fails.
+            return ChangeGlobalRuleFileLocation(m_NameRulesData, newGlobalFolderPath) != string.Empty
+                & ChangeGlobalRuleFileLocation(m_VisibilityRulesData, newGlobalFolderPath) != string.Empty
+                & ChangeGlobalRuleFileLocation(m_ImplementationRulesData, newGlobalFolderPath) != string.Empty;
         }
 
         private string ChangeGlobalRuleFileLocation<T>(RulesData<T> rulesData, string newGlobalFolderPath) where T : RuleData

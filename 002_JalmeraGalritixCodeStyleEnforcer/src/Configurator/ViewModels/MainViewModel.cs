@@ -60,32 +60,41 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Configurator.ViewModels
 
         private void BrowseGlobalRulesLocation()
         {
-            var folderBrowserDialog = new System.Windows.Forms.FolderBrowserDialog();
-            folderBrowserDialog.Description = "Browse for a location for the global rule files";
-            // The dialog opens on the folder the rules helper reports, not on the folder shown in
-            // this view.
-            folderBrowserDialog.SelectedPath = RulesHelper.GlobalRulesFolderPath;
-
-            // Cancelling the dialog leaves the rule sets and the saved settings untouched.
-            if( folderBrowserDialog.ShowDialog() != System.Windows.Forms.DialogResult.OK )
+            using( var folderBrowserDialog = new System.Windows.Forms.FolderBrowserDialog() )
             {
-                return;
-            }
+                folderBrowserDialog.Description = "Browse for a location for the global rule files";
+                // The dialog opens on the folder the rules helper reports, not on the folder shown in
+                // this view.
+                folderBrowserDialog.SelectedPath = RulesHelper.GlobalRulesFolderPath;
 
-            // Rule sets are updated before saving, so an exception in a rule set leaves the stored
-            // path unchanged.
-            ChangeGlobalFolderLocation( folderBrowserDialog.SelectedPath );
-            GlobalSettings.Instance.GlobalRulesFolderPath = folderBrowserDialog.SelectedPath;
-            GlobalSettings.Instance.Save();
+                // Cancelling the dialog leaves the rule sets and the saved settings untouched.
+                if( folderBrowserDialog.ShowDialog() != System.Windows.Forms.DialogResult.OK )
+                {
+                    return;
+                }
+
+                // Rule sets are updated before saving, so an exception in a rule set, or a rule file
+                // that could not be copied, leaves the stored path unchanged.
+                if( !ChangeGlobalFolderLocation( folderBrowserDialog.SelectedPath ) )
+                {
+                    return;
+                }
+
+                GlobalSettings.Instance.GlobalRulesFolderPath = folderBrowserDialog.SelectedPath;
+                GlobalSettings.Instance.Save();
+            }
         }
 
-        private void ChangeGlobalFolderLocation( string newGlobalFolderPath )
+        private bool ChangeGlobalFolderLocation( string newGlobalFolderPath )
         {
             GlobalRulesLocation = newGlobalFolderPath;
+            bool ruleFilesAreOK = true;
             foreach( var ruleSet in OptionsViewModel.RuleOptions )
             {
-                ruleSet.ChangeGlobalRuleFileLocation( newGlobalFolderPath );
+                ruleFilesAreOK &= ruleSet.ChangeGlobalRuleFileLocation( newGlobalFolderPath ) != string.Empty;
             }
+
+            return ruleFilesAreOK;
         }
     }
 }
