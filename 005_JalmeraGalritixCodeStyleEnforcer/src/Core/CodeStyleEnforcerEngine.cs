@@ -17,6 +17,7 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Extensions.Core
         public CodeStyleEnforcerEngine(ICodeStyleEnforcerRulesService codeStyleEnforcerRulesService)
         {
             m_RulesEngine = new RulesEngine(codeStyleEnforcerRulesService);
+            m_CodeStyleEnforcerRulesService = codeStyleEnforcerRulesService;
             m_SupportedLanguageService = new SupportedLanguageService();
 
             // Hook up now if the service is already active, because Activated will not fire for a
@@ -173,12 +174,15 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Extensions.Core
 
         void IDisposable.Dispose()
         {
-            // Unhooks only the parser events; the Activated and Deactivated subscriptions on the
-            // rules service stay.
+            // Unhooks the parser events and the Activated and Deactivated subscriptions, so a later
+            // activation does not hook a disposed engine up again.
             UnhookParserEvents();
+            m_CodeStyleEnforcerRulesService.Activated -= OnActivated;
+            m_CodeStyleEnforcerRulesService.Deactivated -= OnDeactivated;
         }
 
         private RulesEngine m_RulesEngine;
+        private ICodeStyleEnforcerRulesService m_CodeStyleEnforcerRulesService;
         private SupportedLanguageService m_SupportedLanguageService;
 
         private static readonly log4net.ILog m_Log = log4net.LogManager.GetLogger(typeof(CodeStyleEnforcerEngine));

@@ -49,6 +49,15 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Extensions.QuickInfo
             var sourceRange = SourceRangeConverter.GetSourceRange(snapshotSpan);
             
             SourceFile sourceFile = CodeRush.Source.ActiveSourceFile;
+            // The tree and the engine's violations are the active document's, so a buffer of another
+            // document, such as the inactive one of two side-by-side editors, gets no tooltip.
+            ITextDocument textDocument;
+            if (sourceFile == null || !m_SubjectBuffer.Properties.TryGetProperty(typeof(ITextDocument), out textDocument)
+                || string.Compare(textDocument.FilePath, sourceFile.FilePath, true) != 0)
+            {
+                return;
+            }
+
             var snapshotLine = triggerPoint.Value.GetContainingLine();
             // Searches every node on the trigger point's line, because a violation may belong to a
             // node that starts before the hovered column.
