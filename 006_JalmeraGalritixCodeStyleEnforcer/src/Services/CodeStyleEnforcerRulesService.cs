@@ -254,8 +254,8 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Package.Services
             string fileName = Path.GetFileName(projectItemFilePath);
             m_Log.DebugFormat("Solution item, {0}, removed.", fileName);
 
-            // Clears only the rule data. Rules already built in the storage remain until the next
-            // reload or the solution closes.
+            // Clears the file's rule data, then builds the storage again from the files still
+            // loaded, so adding the file back does not store its rules twice.
             if (fileName == "NameRules.xml")
             {
                 m_NameRulesData.Clear();
@@ -267,6 +267,22 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Package.Services
             else if (fileName == "ImplementationRules.xml")
             {
                 m_ImplementationRulesData.Clear();
+            }
+
+            m_RulesStorage.ClearRules();
+            if (!m_NameRulesData.IsEmpty)
+            {
+                LoadNameRules();
+            }
+
+            if (!m_VisibilityRulesData.IsEmpty)
+            {
+                LoadVisibilityRules();
+            }
+
+            if (!m_ImplementationRulesData.IsEmpty)
+            {
+                LoadImplementationRules();
             }
         }
 
