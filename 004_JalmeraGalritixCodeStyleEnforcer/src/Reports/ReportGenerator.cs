@@ -162,7 +162,8 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Common.Reports
       Uri workspacesPathUri = new Uri(relativeToFolderPath + "\\Dummy.cs");
       Uri filePathUri = new Uri(filePath);
       Uri relativeUri = workspacesPathUri.MakeRelativeUri(filePathUri);
-      return relativeUri.ToString();
+      // A relative Uri escapes its text, e.g. a space as %20; the report shows the path as written.
+      return Uri.UnescapeDataString(relativeUri.ToString());
     }
 
     private void Generate()
