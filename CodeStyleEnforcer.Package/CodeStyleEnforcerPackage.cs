@@ -14,9 +14,9 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Package
 	/// <summary>
 	/// This is the class that implements the package exposed by this assembly.
 	/// </summary>
-	[ProvideAutoLoad("{f1536ef8-92ec-443c-9ed7-fdadf150da82}")]
+	[ProvideAutoLoad(UIContextGuids80.SolutionExists)]
 	[ProvideService(typeof(SCodeStyleEnforcerRulesService))]
-	[System.Runtime.InteropServices.Guid("1d36f1a6-da6a-4a3a-ba5e-d496fd987ff6")]
+	[System.Runtime.InteropServices.Guid(GuidList.guidCodeStyleEnforcerPkgString)]
 	public sealed class CodeStyleEnforcerPackage : CodeStyleEnforcerPackageBase
 	{
 		#region Member Variables

@@ -24,7 +24,7 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Package
 	// This attribute is used to register the informations needed to show the this package in the Help/About dialog of Visual Studio.
 	[InstalledProductRegistration("#110", "#112", "1.0", IconResourceID = 400)]
 	[ProvideMenuResource("Menus.ctmenu", 1)]
-	[System.Runtime.InteropServices.Guid("1d36f1a6-da6a-4a3a-ba5e-d496fd987ff6")]
+	[System.Runtime.InteropServices.Guid(GuidList.guidCodeStyleEnforcerPkgString)]
 	public abstract class CodeStyleEnforcerPackageBase : Microsoft.VisualStudio.Shell.Package
 	{
 		/// <summary>
@@ -58,30 +58,28 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Package
 			if (null != mcs)
 			{
 				// Create the command for the toggle with active solution command.
-				CommandID cmdIDToggleWithActiveSolution = new CommandID(GuidList.guidCodeStyleEnforcerCmdSet, 9);
-				// Command ids 9 to 12 must match the ids declared for this command set in the menu
+				CommandID cmdIDToggleWithActiveSolution = new CommandID(GuidList.guidCodeStyleEnforcerCmdSet, (int)PkgCmdIDList.SolutionActive);
+				// The command ids must match the ids declared for this command set in the menu
 				// resource, or the shell will not route the menu item to these handlers.
 				OleMenuCommand toggleWithActiveSolutionCmd = new OleMenuCommand(new EventHandler(this.SolutionActiveExecuteHandler), new EventHandler(this.SolutionActiveChangeHandler), new EventHandler(this.SolutionActiveQueryStatusHandler), cmdIDToggleWithActiveSolution);
 				mcs.AddCommand(toggleWithActiveSolutionCmd);
 
 				//Generate report command handlers
-				CommandID runSADID = new CommandID(GuidList.guidCodeStyleEnforcerCmdSet, 10);
-				// Id 10 is the report command; each command wires execute, change and query-status
-				// handlers, all virtual so the derived package decides the behaviour.
-				OleMenuCommand runSACmd = new OleMenuCommand(new EventHandler(this.GenerateReportExecuteHandler), new EventHandler(this.GenerateReportChangeHandler), new EventHandler(this.GenerateReportQueryStatusHandler), runSADID);
-				mcs.AddCommand(runSACmd);
+				CommandID generateReportCommandID = new CommandID(GuidList.guidCodeStyleEnforcerCmdSet, (int)PkgCmdIDList.GenerateReport);
+				// Each command wires execute, change and query-status handlers, all virtual so the
+				// derived package decides the behaviour.
+				OleMenuCommand generateReportCmd = new OleMenuCommand(new EventHandler(this.GenerateReportExecuteHandler), new EventHandler(this.GenerateReportChangeHandler), new EventHandler(this.GenerateReportQueryStatusHandler), generateReportCommandID);
+				mcs.AddCommand(generateReportCmd);
 
 
 				// Create the command for the menu item.
-				CommandID propertiesMenuCommandID = new CommandID(GuidList.guidCodeStyleEnforcerCmdSet, 11);
-				// Id 11 is the rule options command.
+				CommandID propertiesMenuCommandID = new CommandID(GuidList.guidCodeStyleEnforcerCmdSet, (int)PkgCmdIDList.Properties);
 				OleMenuCommand propertiesCmd = new OleMenuCommand(new EventHandler(this.PropertiesExecuteHandler), new EventHandler(this.PropertiesChangeHandler), new EventHandler(this.PropertiesQueryStatusHandler), propertiesMenuCommandID);
 				mcs.AddCommand(propertiesCmd);
 
 				// Create the command for the toggle with active project command.
-				CommandID cmdIDToggleWithActiveProject = new CommandID(GuidList.guidCodeStyleEnforcerCmdSet, 12);
-				// Id 12 is the project toggle, registered after the others; registration order
-				// does not affect routing because each command is keyed by its CommandID.
+				CommandID cmdIDToggleWithActiveProject = new CommandID(GuidList.guidCodeStyleEnforcerCmdSet, (int)PkgCmdIDList.ProjectActive);
+				// Registration order does not affect routing because each command is keyed by its CommandID.
 				OleMenuCommand toggleWithActiveProjectCmd = new OleMenuCommand(new EventHandler(this.ProjectActiveExecuteHandler), new EventHandler(this.ProjectActiveChangeHandler), new EventHandler(this.ProjectActiveQueryStatusHandler), cmdIDToggleWithActiveProject);
 				mcs.AddCommand(toggleWithActiveProjectCmd);
 			}
