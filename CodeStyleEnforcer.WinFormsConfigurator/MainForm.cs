@@ -29,21 +29,21 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Common
             m_NameRulesData = new RulesData<NameRuleData>();
             // Only a starting point: ChangeGlobalRuleFileLocation reads this path when no local
             // file exists yet.
-            m_NameRulesData.GlobalRulesFilePath = Path.Combine(RulesHelper.DefaultRulesFolderPath, "NameRules.xml");
+            m_NameRulesData.GlobalRulesFilePath = Path.Combine(RulesHelper.DefaultRulesFolderPath, RulesHelper.NameRulesFileName);
             NameOptions nameOptions = new NameOptions();
             nameOptions.NameRulesData = m_NameRulesData;
             m_OptionPages.Add("Name", nameOptions);
 
             // Rules for visibility.
             m_VisibilityRulesData = new RulesData<VisibilityRuleData>();
-            m_VisibilityRulesData.GlobalRulesFilePath = Path.Combine(RulesHelper.DefaultRulesFolderPath, "VisibilityRules.xml");
+            m_VisibilityRulesData.GlobalRulesFilePath = Path.Combine(RulesHelper.DefaultRulesFolderPath, RulesHelper.VisibilityRulesFileName);
             VisibilityOptions visibilityOptions = new VisibilityOptions();
             visibilityOptions.VisibilityRulesData = m_VisibilityRulesData;
             m_OptionPages.Add("Visibility", visibilityOptions);
             
             // Rules for implementation.
             m_ImplementationRulesData = new RulesData<ImplementationRuleData>();
-            m_ImplementationRulesData.GlobalRulesFilePath = Path.Combine(RulesHelper.DefaultRulesFolderPath, "ImplementationRules.xml");
+            m_ImplementationRulesData.GlobalRulesFilePath = Path.Combine(RulesHelper.DefaultRulesFolderPath, RulesHelper.ImplementationRulesFileName);
             ImplementationOptions implementationOptions = new ImplementationOptions();
             implementationOptions.ImplementationRulesData = m_ImplementationRulesData;
             m_OptionPages.Add("Implementation", implementationOptions);

@@ -80,8 +80,8 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Package.Services
 
                 if (ruleData != null)
                 {
-                    VisibilityRule nameRule = new VisibilityRule(ruleData);
-                    m_RulesStorage.AddCodeRule(codeType, nameRule);
+                    VisibilityRule visibilityRule = new VisibilityRule(ruleData);
+                    m_RulesStorage.AddCodeRule(codeType, visibilityRule);
                 }
             }
         }
@@ -97,8 +97,8 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Package.Services
 
                 if (ruleData != null)
                 {
-                    ImplementationRule nameRule = new ImplementationRule(ruleData);
-                    m_RulesStorage.AddCodeRule(codeType, nameRule);
+                    ImplementationRule implementationRule = new ImplementationRule(ruleData);
+                    m_RulesStorage.AddCodeRule(codeType, implementationRule);
                 }
             }
         }
@@ -151,14 +151,14 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Package.Services
 
             // Global file paths must already be set by InitGlobalRuleFiles, so SolutionOpened
             // calls that before ActivateEnforcer.
-            RulesHelper.AddSolutionRuleFileIfMissing(cseProject, "NameRules.xml", m_NameRulesData.GlobalRulesFilePath);
+            RulesHelper.AddSolutionRuleFileIfMissing(cseProject, RulesHelper.NameRulesFileName, m_NameRulesData.GlobalRulesFilePath);
             RulesHelper.AddSolutionRuleFileIfMissing(
                 cseProject, 
-                "VisibilityRules.xml", 
+                RulesHelper.VisibilityRulesFileName, 
                 m_VisibilityRulesData.GlobalRulesFilePath);
             RulesHelper.AddSolutionRuleFileIfMissing(
                 cseProject, 
-                "ImplementationRules.xml", 
+                RulesHelper.ImplementationRulesFileName, 
                 m_ImplementationRulesData.GlobalRulesFilePath);
 
             return true;
@@ -179,7 +179,7 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Package.Services
             IntPtr hwnd;
             m_UIShellService.GetDialogOwnerHwnd(out hwnd);
 
-            wih.Owner = (IntPtr)hwnd;
+            wih.Owner = hwnd;
             m_UIShellService.CenterDialogOnWindow(wih.Handle, hwnd);
         }
 
@@ -188,17 +188,17 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Package.Services
             m_NameRulesData.GlobalRulesFilePath = RulesHelper.AddGlobalRuleFileIfMissing(
                 RulesHelper.DefaultRulesFolderPath, 
                 RulesHelper.GlobalRulesFolderPath, 
-                "NameRules.xml");
+                RulesHelper.NameRulesFileName);
 
             m_VisibilityRulesData.GlobalRulesFilePath = RulesHelper.AddGlobalRuleFileIfMissing(
                 RulesHelper.DefaultRulesFolderPath, 
                 RulesHelper.GlobalRulesFolderPath, 
-                "VisibilityRules.xml");
+                RulesHelper.VisibilityRulesFileName);
 
             m_ImplementationRulesData.GlobalRulesFilePath = RulesHelper.AddGlobalRuleFileIfMissing(
                 RulesHelper.DefaultRulesFolderPath, 
                 RulesHelper.GlobalRulesFolderPath, 
-                "ImplementationRules.xml");
+                RulesHelper.ImplementationRulesFileName);
         }
 
         #endregion Private methods
@@ -256,15 +256,15 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Package.Services
 
             // Clears the file's rule data, then builds the storage again from the files still
             // loaded, so adding the file back does not store its rules twice.
-            if (fileName == "NameRules.xml")
+            if (fileName == RulesHelper.NameRulesFileName)
             {
                 m_NameRulesData.Clear();
             }
-            else if (fileName == "VisibilityRules.xml")
+            else if (fileName == RulesHelper.VisibilityRulesFileName)
             {
                 m_VisibilityRulesData.Clear();
             }
-            else if (fileName == "ImplementationRules.xml")
+            else if (fileName == RulesHelper.ImplementationRulesFileName)
             {
                 m_ImplementationRulesData.Clear();
             }
@@ -324,21 +324,21 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Package.Services
 
             // The IsEmpty check makes loading idempotent, so a file already loaded is not loaded
             // again when added twice. File names that match none of the three are ignored.
-            if (fileName == "NameRules.xml" && m_NameRulesData.IsEmpty)
+            if (fileName == RulesHelper.NameRulesFileName && m_NameRulesData.IsEmpty)
             {
                 m_NameRulesData.LocalRulesFilePath = RulesHelper.InitRuleFile(
                     filePath, 
                     m_NameRulesData.GlobalRulesFilePath);
                 LoadNameRules();
             }
-            else if (fileName == "VisibilityRules.xml" && m_VisibilityRulesData.IsEmpty)
+            else if (fileName == RulesHelper.VisibilityRulesFileName && m_VisibilityRulesData.IsEmpty)
             {
                 m_VisibilityRulesData.LocalRulesFilePath = RulesHelper.InitRuleFile(
                     filePath, 
                     m_VisibilityRulesData.GlobalRulesFilePath);
                 LoadVisibilityRules();
             }
-            else if (fileName == "ImplementationRules.xml" && m_ImplementationRulesData.IsEmpty)
+            else if (fileName == RulesHelper.ImplementationRulesFileName && m_ImplementationRulesData.IsEmpty)
             {
                 m_ImplementationRulesData.LocalRulesFilePath = RulesHelper.InitRuleFile(
                     filePath, 

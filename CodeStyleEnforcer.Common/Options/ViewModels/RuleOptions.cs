@@ -8,7 +8,7 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Common.Options.ViewModels
 	public class ImplementationRuleOptionsViewModel : RuleOptionsViewModel<ImplementationRuleData>
 	{
 		public ImplementationRuleOptionsViewModel()
-			: base("ImplementationRules.xml")
+			: base(RulesHelper.ImplementationRulesFileName)
 		{
 			Title = "Implementation Rules";
 		}
@@ -26,7 +26,7 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Common.Options.ViewModels
 	public class NameRuleOptionsViewModel : RuleOptionsViewModel<NameRuleData>
 	{
 		public NameRuleOptionsViewModel()
-			: base("NameRules.xml")
+			: base(RulesHelper.NameRulesFileName)
 		{
 			Title = "Name Rules";
 		}
@@ -47,7 +47,7 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Common.Options.ViewModels
 		private ObservableCollection<VisibilityViewModel> m_VisibilityViewModels;
 
 		public VisibilityRuleOptionsViewModel()
-			: base("VisibilityRules.xml")
+			: base(RulesHelper.VisibilityRulesFileName)
 		{
 			Title = "Visibility Rules";
 		}
