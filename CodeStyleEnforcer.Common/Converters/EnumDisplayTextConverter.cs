@@ -72,10 +72,10 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Common.Converters
 
 			// The dictionaries are made with the enum type as key so lookups by a boxed enum value
 			// match by value.
-			Type displayValuesType = typeof(Dictionary<,>).GetGenericTypeDefinition().MakeGenericType(m_Type, typeof(string));
+			Type displayValuesType = typeof(Dictionary<,>).MakeGenericType(m_Type, typeof(string));
 			m_DisplayValues = (IDictionary)Activator.CreateInstance(displayValuesType);
 
-			Type reverseValuesType = typeof(Dictionary<,>).GetGenericTypeDefinition().MakeGenericType(typeof(string), m_Type);
+			Type reverseValuesType = typeof(Dictionary<,>).MakeGenericType(typeof(string), m_Type);
 			m_ReverseValues = (IDictionary)Activator.CreateInstance(reverseValuesType);
 
 			FieldInfo[] fields = m_Type.GetFields(BindingFlags.Static | BindingFlags.Public);

@@ -61,7 +61,6 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Common.Reports
 
       this.m_SaveReportDialog.FileName = this.m_ReportGenerator.GetDefaultReportFileName(templateFilePath);
       this.m_SaveReportDialog.Filter = string.Format("Report Files (*{0})|*{0}", ReportGenerator.ReportExtension);
-      this.m_SaveReportDialog.Filter = string.Format("Report Files (*{0})|*{0}", ReportGenerator.ReportExtension);
       if (m_SaveReportDialog.ShowDialog() != DialogResult.OK)
       {
         return;

@@ -105,8 +105,7 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Common.Reports
     /// </summary>
     public string GetTargetTemplateFilePath(string targetReportFilePath)
     {
-      string targetTemplateFilePath = Path.ChangeExtension(targetReportFilePath, TemplateExtension);
-      return targetTemplateFilePath;
+      return Path.ChangeExtension(targetReportFilePath, TemplateExtension);
     }
 
     public void GenerateReport(string targetReportFilePath, string templateFilePath, ProgressBar progressBar)
