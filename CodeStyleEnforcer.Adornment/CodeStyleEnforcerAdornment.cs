@@ -135,7 +135,7 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Adornment
             }
         }
 
-        const int m_LesserSpaceBelowBaseline = -1;
+        const int LesserSpaceBelowBaseline = -1;
         const int SpaceAboveBaseline = -3;
         const double ExtraSpaceToUnderline = 2.5;
 
@@ -150,7 +150,7 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Adornment
             var bezier = new BezierSegment();
             bezier.Point1 = new Point(geometry.Bounds.Left + geometry.Bounds.Width / 2, geometry.Bounds.Bottom + SpaceAboveBaseline);
             bezier.Point2 = bezier.Point1;
-            bezier.Point3 = new Point(geometry.Bounds.Right + ExtraSpaceToUnderline, geometry.Bounds.Bottom + m_LesserSpaceBelowBaseline);
+            bezier.Point3 = new Point(geometry.Bounds.Right + ExtraSpaceToUnderline, geometry.Bounds.Bottom + LesserSpaceBelowBaseline);
 
             var figure = new PathFigure();
             figure.StartPoint = new Point(geometry.Bounds.Left, geometry.Bounds.Bottom);

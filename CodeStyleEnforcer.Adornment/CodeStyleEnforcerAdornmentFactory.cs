@@ -37,7 +37,7 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Adornment
         /// One engine is shared by every text view this factory creates, so rule violations and
         /// parse-event subscriptions exist once, not per view.
         /// </summary>
-        private global::CodeStyleEnforcerAdornment.Core.CodeStyleEnforcerEngine m_CodeStyleEnforcerService;
+        private global::CodeStyleEnforcerAdornment.Core.CodeStyleEnforcerEngine m_CodeStyleEnforcerEngine;
 
         #endregion Private Fields
 
@@ -69,14 +69,14 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Adornment
 
             // The engine subscribes to global DXCore events in its constructor, so building it
             // once keeps those handlers from being registered again for every new view.
-            if (m_CodeStyleEnforcerService == null)
+            if (m_CodeStyleEnforcerEngine == null)
             {
-                m_CodeStyleEnforcerService = new global::CodeStyleEnforcerAdornment.Core.CodeStyleEnforcerEngine(rulesService);
+                m_CodeStyleEnforcerEngine = new global::CodeStyleEnforcerAdornment.Core.CodeStyleEnforcerEngine(rulesService);
             }
 
             // The instance is not stored; it stays alive through its own LayoutChanged
             // subscription on the view.
-            new CodeStyleEnforcerAdornment(textView, m_CodeStyleEnforcerService);
+            new CodeStyleEnforcerAdornment(textView, m_CodeStyleEnforcerEngine);
         }    
 
         #endregion IWpfTextViewCreationListener Members

@@ -54,9 +54,7 @@ namespace CodeStyleEnforcerAdornment.Core
                     return null;
                 }
 
-                Project activeProject = objects[0] as Project;
-
-                return activeProject;
+                return objects[0] as Project;
             }
         }
 
@@ -75,7 +73,7 @@ namespace CodeStyleEnforcerAdornment.Core
 
             bool active = cs.LocalSettings.Instance.GetActiveState(project);
 
-            if (active && m_SupportedLanguageService.IsDocumentSupported((IDocument)textDocument))
+            if (active && m_SupportedLanguageService.IsDocumentSupported(textDocument))
             {
                 return false;
             }

@@ -23,7 +23,7 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Extensions.Adornments
         /// Ends the curve 1 unit above the bottom, so the wave slopes from the start point at the
         /// bottom to a slightly raised end.
         /// </summary>
-        const int m_LesserSpaceBelowBaseline = -1;
+        const int LesserSpaceBelowBaseline = -1;
 
         public ViolationAdornment(IWpfTextView view, CodeStyleEnforcerEngine codeStyleEnforcerEngine)
         {
@@ -64,11 +64,11 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Extensions.Adornments
 
                 foreach (LanguageElement languageElement in languageElements)
                 {
-                    var codeRuletDisplayViolations = m_CodeStyleEnforcerEngine.GetRuleViolations(languageElement);
+                    var codeRuleViolations = m_CodeStyleEnforcerEngine.GetRuleViolations(languageElement);
 
-                    foreach (var codeRuletDisplayViolation in codeRuletDisplayViolations)
+                    foreach (var codeRuleViolation in codeRuleViolations)
                     {
-                        var displaySourceRange = codeRuletDisplayViolation.Range; 
+                        var displaySourceRange = codeRuleViolation.Range; 
                         // A range whose start is not before its end is skipped; the other
                         // violations are still drawn.
                         if (SourcePoint.CompareTo(displaySourceRange.Start.Line, displaySourceRange.Start.Offset, displaySourceRange.End.Line, displaySourceRange.End.Offset) >= 0)
@@ -76,7 +76,7 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Extensions.Adornments
                             continue;
                         }
 
-                        SnapshotSpan displayRuleSnapshotSpan = SourceRangeConverter.GetSnapshotSpan(m_View.TextSnapshot, codeRuletDisplayViolation.Range);
+                        SnapshotSpan displayRuleSnapshotSpan = SourceRangeConverter.GetSnapshotSpan(m_View.TextSnapshot, codeRuleViolation.Range);
                         AddAdorner(displayRuleSnapshotSpan);
                     }
                 }
@@ -113,7 +113,7 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Extensions.Adornments
             var seg = new BezierSegment();
             seg.Point1 = new System.Windows.Point(geometry.Bounds.Left + geometry.Bounds.Width / 2, geometry.Bounds.Bottom + SpaceAboveBaseline);
             seg.Point2 = seg.Point1;
-            seg.Point3 = new System.Windows.Point(geometry.Bounds.Right + ExtraSpaceToUnderline, geometry.Bounds.Bottom + m_LesserSpaceBelowBaseline);
+            seg.Point3 = new System.Windows.Point(geometry.Bounds.Right + ExtraSpaceToUnderline, geometry.Bounds.Bottom + LesserSpaceBelowBaseline);
             
             var fig = new PathFigure();
             fig.StartPoint = new System.Windows.Point(geometry.Bounds.Left, geometry.Bounds.Bottom);

@@ -66,16 +66,16 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Extensions.QuickInfo
 
             foreach (var languageElement in languageElements)
             {
-                var codeRuletDisplayViolations = m_CodeStyleEnforcerEngine.GetRuleViolations(languageElement);
+                var codeRuleViolations = m_CodeStyleEnforcerEngine.GetRuleViolations(languageElement);
 
-                foreach (var codeRuletDisplayViolation in codeRuletDisplayViolations)
+                foreach (var codeRuleViolation in codeRuleViolations)
                 {
-                    var displaySourceRange = codeRuletDisplayViolation.Range;
+                    var displaySourceRange = codeRuleViolation.Range;
                     if (displaySourceRange.Contains(sourceRange))
                     {
-                        SnapshotSpan displayRuleSnapshotSpan = SourceRangeConverter.GetSnapshotSpan(m_SubjectBuffer.CurrentSnapshot, codeRuletDisplayViolation.Range);
+                        SnapshotSpan displayRuleSnapshotSpan = SourceRangeConverter.GetSnapshotSpan(m_SubjectBuffer.CurrentSnapshot, codeRuleViolation.Range);
                         applicableToSpan = currentSnapshot.CreateTrackingSpan(displayRuleSnapshotSpan, SpanTrackingMode.EdgeInclusive);
-                        qiContent.Add(codeRuletDisplayViolation.Tooltip);
+                        qiContent.Add(codeRuleViolation.Tooltip);
                     }
                 }
             }

@@ -75,13 +75,13 @@ namespace Jalmera.Galritix.CodeStyleEnforcer.Extensions.SmartTags
                 return;
             }
 
-            var lineExtend = line.Extent;
+            var lineExtent = line.Extent;
 
             var caretPoint = m_View.Caret.Position.BufferPosition;
 
             var activeSourceFile = CodeRush.Source.ActiveSourceFile;
             var caretSourcePoint = SourceRangeConverter.GetSourcePoint(caretPoint);
-            var snapshotSourceRange = SourceRangeConverter.GetSourceRange(m_Buffer.CurrentSnapshot, lineExtend);
+            var snapshotSourceRange = SourceRangeConverter.GetSourceRange(m_Buffer.CurrentSnapshot, lineExtent);
             // Only nodes touching the caret's whole line are checked, which keeps rule evaluation
             // cheap.
             var nodesAffectedByRange = SourceModelUtils.GetNodesAffectedByRange(activeSourceFile, snapshotSourceRange);
